@@ -449,6 +449,7 @@ public class GameController : MonoBehaviour
     {
         // Only "Level" advances here. CurrentLevel, which Awake uses to pick the level, is
         // unchanged. A value of 21 wraps to 1.
+        Time.timeScale = 1f;
         PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
         if (PlayerPrefs.GetInt("Level") >= 21)
         {
@@ -462,6 +463,7 @@ public class GameController : MonoBehaviour
     #region next
     public void next()
     {
+        Time.timeScale = 1f;
         PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
         // Both counters advance and wrap after 20. E.g. CurrentLevel 20 becomes 21 and is stored
         // as 1, so the reloaded scene plays level 1.
