@@ -32,7 +32,6 @@ public class GameTests
     static int Pref(string key) => PlayerPrefs.GetInt(key);
     static MenuSelection Menu => GameObject.Find("MenuSelection").GetComponent<MenuSelection>();
     static GameController Game => GameObject.Find("GameController").GetComponent<GameController>();
-    static GameObject Animal(string name) => GameObject.Find(name);
 
     static void Level(int level)
     {
@@ -203,7 +202,7 @@ public class GameTests
     {
         Level(1);
         int score = GameController.score;
-        var runner = Animal("Animal2");
+        var runner = GameObject.Find("Animal2");
         Assert.Contains(runner.GetComponent<Animation>().playing, new[] { "run", "runAngry" });
         Do("shoot Animal2 head");
         Assert.Equal(100, runner.GetComponent<AnimalAI>().health);
@@ -213,7 +212,7 @@ public class GameTests
         Do("wait 5");
         Assert.False(Active("Animal2"));
         Do("wait 4");
-        Assert.Contains(Animal("Animal1").GetComponent<Animation>().playing, new[] { "idleEat", "sitOn" });
+        Assert.Contains(GameObject.Find("Animal1").GetComponent<Animation>().playing, new[] { "idleEat", "sitOn" });
     }
 
     [Theory]
@@ -224,7 +223,7 @@ public class GameTests
     {
         PlayerPrefs.SetInt("Mode", mode);
         Level(1);
-        Assert.Equal((speed, clipSpeed), (Animal("Animal2").GetComponent<SWS.splineMove>().speed, Animal("Animal2").GetComponent<Animation>()["runAngry"].speed));
+        Assert.Equal((speed, clipSpeed), (GameObject.Find("Animal2").GetComponent<SWS.splineMove>().speed, GameObject.Find("Animal2").GetComponent<Animation>()["runAngry"].speed));
     }
 
     [Fact]
@@ -235,7 +234,7 @@ public class GameTests
         int score = GameController.score;
         Do("shoot Animal1", "shoot Animal1", "shoot Animal1 head");
         Assert.Equal((1, score + 100, 50), (GameController.enemyRemaining, GameController.score, Pref("Cash")));
-        Assert.Null(Animal("Animal1").GetComponent<AudioSource>().lastPlayed);
+        Assert.Null(GameObject.Find("Animal1").GetComponent<AudioSource>().lastPlayed);
     }
 
     [Fact]
