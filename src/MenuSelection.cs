@@ -51,9 +51,9 @@ public class MenuSelection : MonoBehaviour
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		source = GetComponent<AudioSource>();
 
-		// "Once" marks a finished first run; only the first launch seeds level 1, sensitivity
-		// 0.35, 1000 cash and sound on.
-		if (PlayerPrefs.HasKey("Once"))
+		// A stored "Level" marks a finished first run ("Once" is also set by MenuMain); only the first
+		// launch seeds level 1, sensitivity 0.35, 1000 cash and sound on, or the main menu's sound choice.
+		if (PlayerPrefs.HasKey("Level"))
 		{
 			setSound(PlayerPrefs.GetInt("Sound"));
 		}
@@ -64,7 +64,7 @@ public class MenuSelection : MonoBehaviour
 			PlayerPrefs.SetFloat("Sensitivity", 0.35f);
 			sensitivity.value = PlayerPrefs.GetFloat("Sensitivity");
 			PlayerPrefs.SetInt("Cash", 1000);
-			setSound(1);
+			setSound(PlayerPrefs.GetInt("Sound", 1));
 		}
 
 		// Each owned weapon keeps its buy button hidden across launches.

@@ -56,6 +56,11 @@ public class GameTests
         PlayerPrefs.SetInt("Cash", 1234);
         Do("wait 2");
         Assert.Equal("1234", Text("Cash"));
+        PlayerPrefs.DeleteAll();
+        Example.Open("Menu");
+        Do("tap setSound 0");
+        Example.Open("MainMenu");
+        Assert.Equal((1, 1000, 0.35f, 0), (Pref("Level"), Pref("Cash"), PlayerPrefs.GetFloat("Sensitivity"), Pref("Sound")));
     }
 
     [Fact]
