@@ -84,9 +84,9 @@ public class GameController : MonoBehaviour
         Application.runInBackground = true;
         ConsoliAds.Instance.HideBanner();
 
-        // The cast uses Unity's object test, so a destroyed component also counts as missing. This
-        // lookup must run before vision(), which uses nightVision.
-        if (!(bool)nightVision)
+        // Unity's object test also counts a destroyed component as missing. This lookup must run
+        // before vision(), which uses nightVision.
+        if (!nightVision)
             nightVision = Camera.main.transform.gameObject.GetComponent<DeferredNightVisionEffect>();
 
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -272,7 +272,7 @@ public class GameController : MonoBehaviour
     #region Update
     void Update()
     {
-        if (!(bool)nightVision)
+        if (!nightVision)
             nightVision = Camera.main.transform.gameObject.GetComponent<DeferredNightVisionEffect>();
 
         enemyText.text = string.Empty + enemyRemaining + "/" + total;
