@@ -286,8 +286,7 @@ public class GameController : MonoBehaviour
                 ammo.text = string.Empty + ammoInstance.ammoGui.ToString() + "/" + ammoInstance.ammoGui2.ToString();
                 // This is float division: 12 of 30 rounds fills 0.4. A second value of 0 gives
                 // Infinity or NaN rather than an exception.
-                float f = (float)ammoInstance.ammoGui / ammoInstance.ammoGui2;
-                ammoImage.fillAmount = f;
+                ammoImage.fillAmount = (float)ammoInstance.ammoGui / ammoInstance.ammoGui2;
             }
             // The cache updates even when magazines are hidden, so the text stays stale until the
             // count changes again.
@@ -303,8 +302,7 @@ public class GameController : MonoBehaviour
             // E.g. 125.7 s left gives 2 and 5, shown as "02:05".
             int minutes = (int)(timerFloat / 60f);
             int seconds = (int)(timerFloat % 60.0f);
-            string timerString = String.Format("{0:00}:{1:00}", minutes, seconds);
-            countDownText.text = timerString;
+            countDownText.text = String.Format("{0:00}:{1:00}", minutes, seconds);
         }
         /* Check if the time reaches zero to make game over */
         if (timer <= 0 && !gameOver && !levelComplete)

@@ -31,8 +31,7 @@ public class Localization : MonoBehaviour
 		// Arabic is reshaped with tashkeel and Hindu numerals before display.
 		if (MultiLanguage.instance.currentLang == "Arabic")
 		{
-			string text = ArabicFixer.Fix(LMan.getString(key), showTashkeel, useHinduNumbers);
-			txt.text = text;
+			txt.text = ArabicFixer.Fix(LMan.getString(key), showTashkeel, useHinduNumbers);
 		}
 		else
 		{
