@@ -5,31 +5,31 @@ public class Rotate : MonoBehaviour
 	private void Start()
 	{
 		// The axis is set only here, so later changes to rotation are ignored.
-		if (this.rotation == Rotate.direction.left)
+		if (rotation == direction.left)
 		{
-			this.rotateAround = Vector3.left;
+			rotateAround = Vector3.left;
 		}
-		else if (this.rotation == Rotate.direction.right)
+		else if (rotation == direction.right)
 		{
-			this.rotateAround = Vector3.right;
+			rotateAround = Vector3.right;
 		}
-		else if (this.rotation == Rotate.direction.up)
+		else if (rotation == direction.up)
 		{
-			this.rotateAround = Vector3.up;
+			rotateAround = Vector3.up;
 		}
-		else if (this.rotation == Rotate.direction.down)
+		else if (rotation == direction.down)
 		{
-			this.rotateAround = Vector3.down;
+			rotateAround = Vector3.down;
 		}
 	}
 
 	private void Update()
 	{
 		// Turns by speed degrees each frame, in local space.
-		base.gameObject.transform.Rotate(this.rotateAround * this.speed);
+		gameObject.transform.Rotate(rotateAround * speed);
 	}
 
-	public Rotate.direction rotation;
+	public direction rotation;
 
 	private Vector3 rotateAround;
 
